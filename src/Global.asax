@@ -1,0 +1,1 @@
+<%@ Application Inherits="HelloWorld.MvcApplication" Language="C#" %>
