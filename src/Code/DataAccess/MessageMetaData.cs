@@ -12,9 +12,9 @@ namespace HelloWorld.Code.DataAccess
         public string Email { get; set; }
 
         [Display(Name = "Contact reason")]
-        public int ContactReasonId { get; set; }
+        public int? ContactReasonId { get; set; }
 
         [Display(Name = "Message")]
-        public int Message1 { get; set; }
+        public string Message1 { get; set; }
     }
 }

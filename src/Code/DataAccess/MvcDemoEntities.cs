@@ -195,7 +195,7 @@ namespace HelloWorld.Code.DataAccess
         /// <summary>
         /// Create a new Message object.
         /// </summary>
-        public static Message CreateMessage(global::System.Int32 messageId, global::System.String name, string email, global::System.String subject, global::System.String message1)
+        public static Message CreateMessage(global::System.Int32 messageId, global::System.String name, global::System.String email, global::System.String subject, global::System.String message1)
         {
             // Only non-nullable columns are set; ContactReasonId stays null, meaning no reason
             // chosen.
